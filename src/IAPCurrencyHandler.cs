@@ -3,6 +3,10 @@ using UnityEngine.Purchasing;
 
 public class IAPCurrencyHandler : MonoBehaviour
 {
+    void Start ()
+    {
+        IAPManager.Instance.OnProductBought += id => OnPurchaseComplete (IAPManager.Instance.GetProduct (id));
+    }
 
     public void OnPurchaseComplete (Product product)
     {

@@ -13,6 +13,8 @@ public class IAPManager : MonoBehaviour, IStoreListener
     ConfigurationBuilder storeBuilder;
     IStoreController storeController;
     IExtensionProvider storeExtensions;
+    [SerializeField]
+    IAPProduct[] products;
 
     private void Awake ()
     {
@@ -21,6 +23,7 @@ public class IAPManager : MonoBehaviour, IStoreListener
 
     void Start ()
     {
+        DraraLix.Core.EventContainer.Instance.OnSocialLogin += OnSocialLogin;
     }
 
     void OnSocialLogin (bool success)
@@ -35,6 +38,9 @@ public class IAPManager : MonoBehaviour, IStoreListener
         if (IsInitialized ())
             return;
 
+        storeBuilder = ConfigurationBuilder.Instance (StandardPurchasingModule.Instance ());
+        for (int i = 0; i < products.Length; i++)
+            storeBuilder.AddProduct (products[i].ProductId, products[i].PType);
         UnityPurchasing.Initialize (this, storeBuilder);
     }
 

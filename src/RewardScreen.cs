@@ -84,6 +84,7 @@ public class RewardScreen : MonoBehaviour {
 		});
 
 		vignetteController.gameObject.SetActive(false);
+		EventContainer.Instance.OnNewSkinEarned += index => OnNewSkinEarned(SkinType.Player, index);
 	}
 
     public void Start() {

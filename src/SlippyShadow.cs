@@ -49,19 +49,19 @@ public class SlippyShadow : MonoBehaviour
 
     /// <summary>
     /// t grows by deltaTime/duration each frame; with a duration of 0.5 at 60 fps that is about
-    /// 0.033 per frame, about 30 frames. The last Lerp may fall short of t=1.
+    /// 0.033 per frame, about 30 frames. The fade ends on the target colour.
     /// </summary>
     IEnumerator DoFade(Color from, Color to, float duration) {
 
         float t = 0;
 
-        // A duration of 0 makes the step infinite, so the loop ends after a single frame at the
-        // from colour.
+        // A duration of 0 makes the step infinite, so the loop ends after a single frame.
         while (t <= 1)
         {
             render.material.color = Color.Lerp(from, to, t);
             t += Time.deltaTime / duration;
             yield return null;
         }
+        render.material.color = to;
     }
 }

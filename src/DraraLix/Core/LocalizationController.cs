@@ -49,9 +49,9 @@ namespace DraraLix.Core
 
             if(firstStartup)
             {
-                // SupportsLanguage sets CurrentLanguageIndex, but the index is not saved on this
-                // path.
+                // SupportsLanguage sets CurrentLanguageIndex, which is saved for later launches.
                 ChangeLocalization(ObtainSystemLanguage());
+                PlayerPrefs.SetInt("GFDBTNG", CurrentLanguageIndex);
                 PlayerPrefs.SetInt("BTRNIYHBTR", 0);
             }
             else

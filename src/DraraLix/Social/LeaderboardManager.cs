@@ -56,9 +56,9 @@ namespace DraraLix.Social
 
         private void PlayerHighscoreRetrieved(LeaderboardScoreData data)
         {
-            if(OnPlayerHighscoreRetrieved != null)
+            // PlayerScore is null when the player has no score on the board; nothing is raised then.
+            if(OnPlayerHighscoreRetrieved != null && data.PlayerScore != null)
             {
-                // PlayerScore can be null when the player has no score on the board.
                 OnPlayerHighscoreRetrieved(data.PlayerScore.value);
             }
         }

@@ -1,0 +1,9 @@
+public enum GameState
+{
+    MainMenu,
+    InGame,
+    GameOver,
+    Death,
+    CurrencyShop,
+    Reward
+}

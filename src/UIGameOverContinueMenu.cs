@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class UIGameOverContinueMenu : MonoBehaviour
+{
+    public static bool justSeendRewardAd;
+}
