@@ -11,9 +11,10 @@ public static class Program
         GameScene.Run(1);
         Say("Coins: " + SlippyWallet.Instance.Cubes + ", daily mission: " + DailyMissionController.Instance.GetCurrentMission().MissionName);
 
-        Say("Sound on, sign in");
+        Say("Sound on, sign in, banner");
         events.OnSoundChange(true);
         SocialManager.Instance.Login();
+        GoogleAdmobManager.Instance.RequestBanner();
         GameScene.Run(1);
 
         Say("Play");
