@@ -166,8 +166,6 @@ namespace UnityEngine
         {
             if (type == typeof(string))
                 return element.GetString();
-            if (type.IsEnum)
-                return Enum.Parse(type, element.GetRawText());
             if (type.IsPrimitive)
                 return Convert.ChangeType(element.GetRawText(), type, CultureInfo.InvariantCulture);
             if (type.IsArray)

@@ -280,11 +280,7 @@ namespace UnityEngine
             set { localRotation = parentTf == null ? value : Quaternion.Inverse(parentTf.rotation) * value; }
         }
 
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
-        }
+        public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
 
         public Vector3 forward { get { return rotation * new Vector3(0, 0, 1); } }
 
