@@ -50,7 +50,6 @@ namespace GooglePlayGames
                 RefuseSignIn = false;
                 achievements.Clear();
                 bestScores.Clear();
-                OurUtils.Logger.DebugLogEnabled = false;
             };
         }
 

@@ -166,8 +166,6 @@ namespace UnityEngine
         {
             if (type == typeof(string))
                 return element.GetString();
-            if (type.IsPrimitive)
-                return Convert.ChangeType(element.GetRawText(), type, CultureInfo.InvariantCulture);
             if (type.IsArray)
             {
                 Array array = Array.CreateInstance(type.GetElementType(), element.GetArrayLength());
