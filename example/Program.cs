@@ -35,6 +35,7 @@ public static class Program
         Say("State: " + events.CurrentState + ", dead: " + scene.Slippy.IsDead);
 
         Say("Continue");
+        UIController.Instance.ShowPanel(GameState.InGame);
         events.OnContinueInitiated();
         GameScene.Run(1);
         GameScene.Tap();

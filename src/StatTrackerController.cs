@@ -1,7 +1,8 @@
+using DraraLix.Core;
 using UnityEngine;
 
 /// <summary>
-/// Keeps one saved count per PlayerStat in player prefs.
+/// Keeps one saved count per PlayerStat in player prefs, counted from the current daily mission.
 /// </summary>
 public class StatTrackerController : MonoBehaviour
 {
@@ -10,6 +11,15 @@ public class StatTrackerController : MonoBehaviour
     private void Awake()
     {
         Instance = this;
+        EventContainer.Instance.OnNewDailyMission += OnNewDailyMission;
+    }
+
+    private void OnNewDailyMission(DailyMission mission)
+    {
+        foreach (PlayerStat stat in System.Enum.GetValues(typeof(PlayerStat)))
+        {
+            PlayerPrefs.SetInt("Stat" + stat, 0);
+        }
     }
 
     public int GetStat(PlayerStat stat)

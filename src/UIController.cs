@@ -17,6 +17,11 @@ public class UIController : MonoBehaviour
     private void Awake()
     {
         Instance = this;
+        RewardScreen reward = GetPanel(GameState.Reward) as RewardScreen;
+        if (reward != null)
+        {
+            reward.OnHide += GoBack;
+        }
     }
 
     public void ShowPanel(GameState state)

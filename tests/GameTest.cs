@@ -48,6 +48,15 @@ public abstract class GameTest : IDisposable
         GameScene.Run(1);
     }
 
+    /// <summary>
+    /// The continue button: the InGame panel, then OnContinueInitiated.
+    /// </summary>
+    protected void Continue()
+    {
+        UIController.Instance.ShowPanel(GameState.InGame);
+        EventContainer.Instance.OnContinueInitiated();
+    }
+
     protected void Jump()
     {
         GameScene.Tap();

@@ -117,7 +117,7 @@ public class PlayTests : GameTest
         Run(2.1f);
         Assert.Equal(CameraRest, Scene.Camera.position);
         Assert.False(On(particle));
-        EventContainer.Instance.OnContinueInitiated();
+        Continue();
         Run(1);
         HitWall();
         Assert.Same(particle, Get<GameObject>(Scene.Slippy, "deathParticle"));
@@ -152,7 +152,7 @@ public class PlayTests : GameTest
         Jump();
         HitWall();
         Run(1);
-        EventContainer.Instance.OnContinueInitiated();
+        Continue();
         Assert.False(Scene.Slippy.IsDead);
         Assert.True(Scene.SlippyRender.enabled);
         Assert.Equal(Scene.Spawner.Platforms[2].SlippySpawnPos.position, Scene.Slippy.transform.position);

@@ -56,6 +56,11 @@ public class ProgressTests : GameTest
         Assert.Equal(drawn, daily.GetCurrentMission().MissionName);
         Assert.False(daily.GetIsCompleted());
         Assert.Equal(0, GameScene.Get<int>(daily, "currentTries"));
+        Assert.Equal(0, daily.GetCurrentProgress());
+        Assert.False(daily.TryUnlockDailyMission());
+        PlayerStatTracker.Instance.AddToJumpStat();
+        daily = Relaunch();
+        Assert.Equal(1, daily.GetCurrentProgress());
     }
 
     [Fact]
@@ -97,6 +102,7 @@ public class ProgressTests : GameTest
         Assert.Equal("42", Scene.GCubesText.text);
         Launch();
         Assert.Equal(42, SlippyWallet.Instance.Cubes);
+        Assert.Equal("42", Scene.GCubesText.text);
     }
 
     [Fact]
@@ -134,6 +140,9 @@ public class ProgressTests : GameTest
             Launch();
             Assert.Equal("Spil", Scene.PlayText.text);
             Assert.Equal(1, LocalizationController.Instance.CurrentLanguageIndex);
+            Play();
+            HitWall();
+            Assert.Equal("Spillet er slut", Scene.GameOverText.text);
             CultureInfo.CurrentUICulture = new CultureInfo("en-US");
             Launch();
             Assert.Equal("Spil", Scene.PlayText.text);
@@ -155,6 +164,9 @@ public class ProgressTests : GameTest
             Launch();
             Assert.Equal("Play", Scene.PlayText.text);
             Assert.Equal(0, LocalizationController.Instance.CurrentLanguageIndex);
+            Play();
+            HitWall();
+            Assert.Equal("Game over", Scene.GameOverText.text);
         });
     }
 

@@ -29,9 +29,9 @@ public class ServiceTests : GameTest
     private void ShowReward(int previous)
     {
         SkinManager.Instance.ApplyTextureSkin(previous);
-        UIController.Instance.ShowPanel(GameState.Reward);
         for (;;)
         {
+            UIController.Instance.ShowPanel(GameState.Reward);
             Scene.Reward.Show();
             Run(8);
             if (SkinManager.Instance.CurrentTextureSkinIndex != previous)
@@ -343,6 +343,11 @@ public class ServiceTests : GameTest
         Assert.False(On(top.transform.parent.gameObject));
         Assert.Equal(new Vector3(10, 0, 0), Scene.Box.position);
         Assert.Equal(new Vector3(0, 10, 0), Scene.Claw.position);
+        Assert.Equal(GameState.MainMenu, EventContainer.Instance.CurrentState);
+        Assert.False(On(Scene.Reward.gameObject));
+        Host.PressKey(KeyCode.Escape);
+        Host.Step(FrameTime);
+        Assert.Equal(drawn, SkinManager.Instance.CurrentTextureSkinIndex);
     }
 
     [Fact]
