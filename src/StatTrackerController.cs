@@ -16,10 +16,7 @@ public class StatTrackerController : MonoBehaviour
 
     private void OnNewDailyMission(DailyMission mission)
     {
-        foreach (PlayerStat stat in System.Enum.GetValues(typeof(PlayerStat)))
-        {
-            PlayerPrefs.SetInt("Stat" + stat, 0);
-        }
+        PlayerPrefs.SetInt("Stat" + PlayerStat.Jumps, 0);
     }
 
     public int GetStat(PlayerStat stat)
