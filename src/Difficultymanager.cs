@@ -33,8 +33,8 @@ public class Difficultymanager : MonoBehaviour
 
     private void RestartMe()
     {
-        // Jumps straight back to the first value without easing; a tween still running keeps
-        // writing until it ends.
+        // Jumps straight back to the first value without easing; a tween still running is stopped.
+        this.DOKill();
         currentIndex = 0;
         CurrentDiffculty = diffuclties[currentIndex];
     }
@@ -50,7 +50,7 @@ public class Difficultymanager : MonoBehaviour
             OnDifficultyIncreased(currentIndex);
         }
         // Eases from the current value, which may be mid-tween, to the next step over one second.
-        DOTween.To(UpdateDifficulty, CurrentDiffculty, diffuclties[currentIndex], 1).SetEase(diffEase);
+        DOTween.To(UpdateDifficulty, CurrentDiffculty, diffuclties[currentIndex], 1).SetEase(diffEase).SetTarget(this);
     }
 
     private void UpdateDifficulty (float newDifficulty)

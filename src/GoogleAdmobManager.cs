@@ -171,6 +171,7 @@ public class GoogleAdmobManager : MonoBehaviour
                 Debug.Log ("Interstitial already loaded");
                 return;
             }
+            interstitialView.Destroy ();
         }
         KochavaManager.Instance.SendEvent ("ADMOB: Request Interstitial");
         interstitialView = new InterstitialAd (currentInterstitialAdUnitId);
@@ -183,6 +184,8 @@ public class GoogleAdmobManager : MonoBehaviour
 
     public void RequestAndShowPrimeInterstitial ()
     {
+        if (primeInterstitialView != null)
+            primeInterstitialView.Destroy ();
         primeInterstitialView = new InterstitialAd (currentPrimeInterstitialAdUnitId);
         AdRequest adRequest = GetAdmobAdRequest (testEnvironment);
 

@@ -49,7 +49,7 @@ public class ProgressTests : GameTest
             PlayerStatTracker.Instance.AddToJumpStat();
         daily.TryUnlockDailyMission();
         Assert.True(daily.GetIsCompleted());
-        PlayerPrefs.SetString("RGNGIHNGREKG", DateTime.Today.AddDays(-1).ToString());
+        PlayerPrefs.SetString("RGNGIHNGREKG", DateTime.Today.AddDays(-1).ToString(CultureInfo.InvariantCulture));
         daily = Relaunch();
         Assert.NotNull(drawn);
         Assert.Null(selected);
@@ -61,6 +61,24 @@ public class ProgressTests : GameTest
         PlayerStatTracker.Instance.AddToJumpStat();
         daily = Relaunch();
         Assert.Equal(1, daily.GetCurrentProgress());
+    }
+
+    [Fact]
+    public void DailyMissionKeptSameDayWhenDeviceDateFormatChanges()
+    {
+        CultureInfo saved = CultureInfo.CurrentCulture;
+        try
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("da-DK");
+            string mission = Relaunch().GetCurrentMission().MissionName;
+            CultureInfo.CurrentCulture = new CultureInfo("en-US");
+            Assert.Equal(mission, Relaunch().GetCurrentMission().MissionName);
+            Assert.Equal(mission, selected);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = saved;
+        }
     }
 
     [Fact]

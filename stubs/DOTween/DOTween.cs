@@ -85,7 +85,7 @@ namespace DG.Tweening
 
     public class Tweener
     {
-        internal readonly Component target;
+        internal Component target;
         internal TweenCallback onComplete;
         private readonly float duration;
         private readonly Func<Action<float>> begin;
@@ -111,6 +111,12 @@ namespace DG.Tweening
         public Tweener SetEase(AnimationCurve curve)
         {
             this.curve = curve;
+            return this;
+        }
+
+        public Tweener SetTarget(Component target)
+        {
+            this.target = target;
             return this;
         }
 

@@ -131,7 +131,7 @@ namespace UnityEngine
     /// <summary>
     /// Reads a local file; a coroutine that yields it resumes on the next frame.
     /// </summary>
-    public class WWW
+    public class WWW : IDisposable
     {
         public WWW(string url)
         {
@@ -139,6 +139,13 @@ namespace UnityEngine
         }
 
         public string text { get; private set; }
+
+        /// <summary>
+        /// The file is read whole when the request is made, so nothing is held to release.
+        /// </summary>
+        public void Dispose()
+        {
+        }
     }
 
     public class WaitForSeconds

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 namespace DraraLix.Core
 {
@@ -168,7 +169,7 @@ namespace DraraLix.Core
 
                 firstMission = true;
                 // The date is stored before the unlock, so a first launch saves both together.
-                PlayerPrefs.SetString("RGNGIHNGREKG", today.ToString());
+                PlayerPrefs.SetString("RGNGIHNGREKG", today.ToString(CultureInfo.InvariantCulture));
                 UnlockNewDailyMission();
                 return;
             }
@@ -177,7 +178,7 @@ namespace DraraLix.Core
             //Check if 24 hours have passed since last datetime was played
             //if so, unlock new randomized daily mission
             //Else, load the old daily mission
-            DateTime lastDatePlayed = Convert.ToDateTime(lastDatePlayedString);
+            DateTime lastDatePlayed = Convert.ToDateTime(lastDatePlayedString, CultureInfo.InvariantCulture);
 
             TimeSpan timeSpan = today.Subtract(lastDatePlayed);
 
@@ -191,7 +192,7 @@ namespace DraraLix.Core
             {
                 Debug.Log("New daily mission!");
                 UnlockNewDailyMission();
-                PlayerPrefs.SetString("RGNGIHNGREKG", today.ToString());
+                PlayerPrefs.SetString("RGNGIHNGREKG", today.ToString(CultureInfo.InvariantCulture));
             }
             else
             {
@@ -217,7 +218,7 @@ namespace DraraLix.Core
 
                 firstMission = true;
 
-                PlayerPrefs.SetString("RGNGIHNGREKG", today.ToString());
+                PlayerPrefs.SetString("RGNGIHNGREKG", today.ToString(CultureInfo.InvariantCulture));
                 UnlockNewDailyMission();
                 return;
             }
@@ -226,7 +227,7 @@ namespace DraraLix.Core
             //Check if a second has passed since last datetime was played
             //if so, unlock new randomized daily mission
             //Else, load the old daily mission
-            DateTime lastDatePlayed = Convert.ToDateTime(lastDatePlayedString);
+            DateTime lastDatePlayed = Convert.ToDateTime(lastDatePlayedString, CultureInfo.InvariantCulture);
 
             TimeSpan timeSpan = today.Subtract(lastDatePlayed);
 
@@ -235,13 +236,11 @@ namespace DraraLix.Core
 
             Debug.Log("Span: " + timeSpan.ToString());
 
-            // Seconds is only the seconds part of the span (0 to 59), not the total time that has
-            // passed.
-            if (timeSpan.Seconds >= 1)
+            if (timeSpan.TotalSeconds >= 1)
             {
                 Debug.Log("New daily mission!");
                 UnlockNewDailyMission();
-                PlayerPrefs.SetString("RGNGIHNGREKG", today.ToString());
+                PlayerPrefs.SetString("RGNGIHNGREKG", today.ToString(CultureInfo.InvariantCulture));
             }
             else
             {

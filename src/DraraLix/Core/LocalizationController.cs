@@ -172,7 +172,7 @@ namespace DraraLix.Core
         /// </summary>
         private IEnumerator GetMobileLocalFile(string path)
         {
-            WWW localFile = new WWW(path);
+            using WWW localFile = new WWW(path);
             yield return localFile;
             // An empty or failed read is ignored quietly, so no loaded event is raised.
             if (string.IsNullOrEmpty(localFile.text) == false)
