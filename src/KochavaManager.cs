@@ -26,11 +26,11 @@ public class KochavaManager : MonoBehaviour
 
     public void SendEventPurchase (string productId, decimal price, string currency)
     {
-        Kochava.Event evenymeht = new Kochava.Event (Kochava.EventType.Purchase);
-        evenymeht.name = productId;
-        evenymeht.price = (float)price;
-        evenymeht.currency = currency;
+        Kochava.Event purchaseEvent = new Kochava.Event (Kochava.EventType.Purchase);
+        purchaseEvent.name = productId;
+        purchaseEvent.price = (float)price;
+        purchaseEvent.currency = currency;
 
-        Kochava.Tracker.SendEvent (evenymeht);
+        Kochava.Tracker.SendEvent (purchaseEvent);
     }
 }
