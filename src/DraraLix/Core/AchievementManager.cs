@@ -12,9 +12,9 @@ namespace DraraLix.Core
         public static AchievementManager Instance;
 
         /// <summary>
-        /// Despite its name this is a list, searched one item at a time by id.
+        /// Searched one item at a time by id.
         /// </summary>
-        private List<IAchievement> achievementDictionary = new List<IAchievement>();
+        private List<IAchievement> backendAchievements = new List<IAchievement>();
         [SerializeField]
         private AchievementData[] gameAchievements;
 
@@ -47,10 +47,10 @@ namespace DraraLix.Core
         private void OnAchievementsLoadedFromBackend(IAchievement[] ach)
         {
             // Replaced completely on each load, so ids the backend does not return drop out.
-            achievementDictionary.Clear();
+            backendAchievements.Clear();
             for (int i = 0; i < ach.Length; i++)
             {
-                achievementDictionary.Add(ach[i]);
+                backendAchievements.Add(ach[i]);
             }
         }
 
@@ -118,11 +118,11 @@ namespace DraraLix.Core
 
         public IAchievement GetAchievement(string achievementId)
         {
-            for (int i = 0; i < achievementDictionary.Count; i++)
+            for (int i = 0; i < backendAchievements.Count; i++)
             {
-                if (achievementDictionary[i].id == achievementId)
+                if (backendAchievements[i].id == achievementId)
                 {
-                    return achievementDictionary[i];
+                    return backendAchievements[i];
                 }
             }
 
