@@ -215,8 +215,6 @@ public class Slippy : MonoBehaviour {
             return;
         }
 
-        int nextPlatformIndex = CurrentPlatformIndex + 1;
-
         if (PlatformSpawner.Instance.Platforms[CurrentPlatformIndex + 1].IsJumpable == false)
         {
             return;
