@@ -100,6 +100,6 @@ public class FacebookAnalyticsManager : MonoBehaviour
         Dictionary<string, object> param = new Dictionary<string, object>();
         param.Add("packageName", packageName);
 
-        FB.LogAppEvent(AppEventName.SpentCredits, (float)goldAmount, param);
+        FB.LogAppEvent(AppEventName.SpentCredits, goldAmount, param);
     }
 }

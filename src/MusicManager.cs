@@ -70,7 +70,7 @@ public class MusicManager : MonoBehaviour
     {
         menuMusic.SetVolume (0);
         menuMusic.PlayClip ();
-        eventTime = (double) AudioSettings.dspTime + introJingle.GetLength ();
+        eventTime = AudioSettings.dspTime + introJingle.GetLength ();
         for (int i = 0; i < musicLayers.Length; i++)
         {
             musicLayers[i].PlayClipScheduled (eventTime);
