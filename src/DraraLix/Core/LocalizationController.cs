@@ -142,8 +142,7 @@ namespace DraraLix.Core
             localizedText = new Dictionary<string, string>();
 
             //Create path
-            string filePath = "";
-            filePath = Path.Combine(Application.streamingAssetsPath, jsonFileName);
+            string filePath = Path.Combine(Application.streamingAssetsPath, jsonFileName);
 
             StartCoroutine(GetMobileLocalFile(filePath)); //Get localziation file and apply it to localizedtext if its found :D
         }
